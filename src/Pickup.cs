@@ -29,6 +29,11 @@ public class Pickup : UnityEngine.MonoBehaviour
         public AudioClip pickupSound;
     }
 
+    /// <summary>
+    /// Index of each kind in Pickups; Awake takes index 0 as the coin.
+    /// </summary>
+    public enum PickupStyle { Coin, Shield, SpeedBoost, JumpBoost }
+
     public Define[] Pickups;
     public static Define[] StaticPickups;
     public LayerMask ground;
