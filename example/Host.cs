@@ -48,13 +48,16 @@ public static class Host
 			Frame();
 	}
 
-	/// <summary>Every text on screen: "object: text" for uGUI texts in active objects, "GUI kind: text" for last frame's OnGUI.</summary>
+	/// <summary>Every text on screen: "object: text" for uGUI texts and input fields in active objects, "GUI kind: text" for last frame's OnGUI.</summary>
 	public static List<string> Screen()
 	{
 		List<string> lines = new List<string>();
-		foreach (Text t in Object.FindObjectsOfType<Text>())
-			if (t.text.Length > 0)
-				lines.Add(t.name + ": " + Flat(t.text));
+		foreach (Behaviour b in Object.FindObjectsOfType<Behaviour>())
+		{
+			string text = b is Text t ? t.text : b is InputField f ? f.text : string.Empty;
+			if (text.Length > 0)
+				lines.Add(b.name + ": " + Flat(text));
+		}
 		foreach (GUI.Entry e in GUI.lastFrame)
 			lines.Add("GUI " + e.kind + ": " + (e.text.Length > 0 || e.style.Length == 0 ? Flat(e.text) : "[" + e.style + "]"));
 		return lines;
@@ -154,7 +157,10 @@ public static class Host
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>A menu button by object name or label, else the game's OnGUI button by text or style name.</summary>
+	/// <summary>
+	/// A menu button by object name or label, else the game's OnGUI button by text or style name; one
+	/// more frame then draws what the click changed.
+	/// </summary>
 	static void Click(string name, TextWriter output)
 	{
 		Button[] buttons = Object.FindObjectsOfType<Button>();
@@ -175,5 +181,7 @@ public static class Host
 			GUI.pendingClick = null;
 			output.WriteLine("no button: " + name);
 		}
+		else
+			Frame();
 	}
 }

@@ -47,11 +47,12 @@ public static class Scenes
 		return t;
 	}
 
-	/// <summary>A button with its label; the handler is set as the scene would, with an argument when one is given.</summary>
+	/// <summary>A button with its label (if any); the handler is set as the scene would, with an argument when one is given.</summary>
 	static Button MakeButton(string name, Transform parent, string label, Object target, string method, params object[] argument)
 	{
 		Button b = UI(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-		Label(name, b.transform, label);
+		if (label != null)
+			Label(name, b.transform, label);
 		if (target != null)
 			Bind(b.onClick, target, method, argument);
 		return b;
@@ -205,7 +206,7 @@ public static class Scenes
 	/// <summary>A shop entry: its texts and images as children, its Button calling its own ButtonPressed.</summary>
 	static GameObject ShopButton(string name, Type script, string nameField, string statusField, string imageField)
 	{
-		Button b = MakeButton(name, null, string.Empty, null, null);
+		Button b = MakeButton(name, null, null, null, null);
 		Component c = b.gameObject.AddComponent(script);
 		b.onClick.AddPersistentListener(c, "ButtonPressed");
 		SetField(c, nameField, Label("Name", b.transform, string.Empty));

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -44,6 +45,33 @@ static class Game
 	public static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>The shop entry whose first label reads label.</summary>
+	public static Button Entry(string label)
+	{
+		return All<Button>().First(b => b.GetComponentInChildren<Text>()?.text == label);
+	}
+
+	/// <summary>The named text of that shop entry; null while it is hidden.</summary>
+	public static Text EntryText(string label, string child)
+	{
+		return Entry(label).GetComponentsInChildren<Text>().FirstOrDefault(t => t.name == child);
+	}
+
+	/// <summary>A new start, the mode picked from the play panel and the game's first frame run.</summary>
+	public static WallSpawn StartGame(string command)
+	{
+		Start();
+		Do("click Play", command, "frames 1");
+		return Find<WallSpawn>("BlockSpawn");
+	}
+
+	/// <summary>A pickup of that kind handed to the player, as the host's RPC would drop it.</summary>
+	public static void Collect(int pickupId)
+	{
+		Find<WallSpawn>("BlockSpawn").RPCSpawnPickup(pickupId, GameObject.Find("Player_Obj").transform.position, 0f);
+		Do("frames 1");
 	}
 
 	public static T[] All<T>() where T : Object
