@@ -74,6 +74,34 @@ static class Game
 		Do("frames 1");
 	}
 
+	/// <summary>What the game printed (Debug.Log) while the commands ran.</summary>
+	public static string Printed(params string[] lines)
+	{
+		return Printed(() => Do(lines));
+	}
+
+	public static string Printed(Action run)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
+	/// <summary>A block dropped straight onto the player's head.</summary>
+	public static void Crush()
+	{
+		Find<WallSpawn>("BlockSpawn").SpawnBlock(0, GameObject.Find("Player_Obj").transform.position + new Vector3(0, 0.3f, 0), 1f);
+	}
+
 	public static T[] All<T>() where T : Object
 	{
 		return Object.FindObjectsOfType<T>();
