@@ -39,7 +39,11 @@ public static class Host
 				Thread.Sleep((int)wait);
 		}
 		lastFrame = clock.ElapsedMilliseconds;
+		int loads = Engine.levelsLoaded;
 		Engine.Frame();
+		// A level built at the end of this frame is on screen only once its scripts have started.
+		if (Engine.levelsLoaded != loads)
+			Frame();
 	}
 
 	public static void Frames(int count)

@@ -200,13 +200,14 @@ public class MenuTests
 		Assert.Equal("game", Engine.loadedLevel);
 		Assert.Equal(mode, GameManager.CurrentGameMode);
 		WallSpawn spawn = Game.Find<WallSpawn>("BlockSpawn");
-		Assert.Equal(interval, spawn.timeperbrick);
-		Assert.Equal(gravity, spawn.currentGravity);
+		// The first spawn has taken one step of each already.
+		Assert.Equal(interval, spawn.timeperbrick, 0.0011);
+		Assert.Equal(gravity, spawn.currentGravity, 0.011);
 		Assert.Equal(9, GameManager.Highscore);
 		if (mode == GameManager.GameMode.FitTheGap)
 		{
 			Assert.Equal(8f, Game.Find<PlayerController>("Player_Obj").moveSpeed);
-			Assert.Equal(-5, GameManager.Score);
+			Assert.Equal(-5 + 1, GameManager.Score);
 			Assert.Equal(0.01f, spawn.gravitymultiplier);
 			Assert.Equal(0f, spawn.timemultiplier);
 		}

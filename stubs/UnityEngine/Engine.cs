@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: prefab assets, scenes registered and loaded by name,
 // waking, the frame (Start, FixedUpdate, physics step, Update, LateUpdate, OnGUI, deferred destroys,
-// level load), Instantiate with Unity's copy of serialized fields, and messages to every script.
+// level load; network messages are handled after Start), Instantiate with Unity's copy of serialized fields, and messages to every script.
 // The host (the example, or a test) drives it; Unity has no such class.
 using System;
 using System.Collections;
@@ -24,6 +24,9 @@ namespace UnityEngine
         /// <summary>The name of the scene now loaded.</summary>
         public static string loadedLevel { get; private set; }
 
+        /// <summary>How many levels were built so far.</summary>
+        public static int levelsLoaded { get; private set; }
+
         /// <summary>Exceptions that scripts threw; Unity logs them and goes on, and so does this.</summary>
         public static int errors;
 
@@ -46,6 +49,7 @@ namespace UnityEngine
             scenes.Clear();
             pendingLevel = null;
             loadedLevel = null;
+            levelsLoaded = 0;
             building = true;
             errors = 0;
             Time.Reset();
@@ -69,19 +73,20 @@ namespace UnityEngine
             pendingDestroy.Clear();
             building = true;
             scenes[name]();
+            Network.SceneBuilt();
             building = false;
             loadedLevel = name;
+            levelsLoaded++;
             foreach (Component c in components.ToList())
                 if (!c.gameObject.asset && c.gameObject.activeInHierarchy)
                     AwakeOnce(c);
-            Network.LevelLoaded();
         }
 
         public static void Frame()
         {
-            Network.Poll();
             Time.frameCount++;
             Each("Start", b => b.awoken && !b.started, b => b.started = true);
+            Network.Poll();
             Each("FixedUpdate", b => b.started, null);
             Physics2D.Step();
             Each("Update", b => b.started, null);
