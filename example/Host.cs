@@ -52,15 +52,15 @@ public static class Host
 			Frame();
 	}
 
-	/// <summary>Every text on screen: "object: text" for uGUI texts and input fields in active objects, "GUI kind: text" for last frame's OnGUI.</summary>
+	/// <summary>Every text on screen: "object: text" for uGUI texts, input fields and text meshes in active objects, "GUI kind: text" for last frame's OnGUI.</summary>
 	public static List<string> Screen()
 	{
 		List<string> lines = new List<string>();
-		foreach (Behaviour b in Object.FindObjectsOfType<Behaviour>())
+		foreach (Component c in Object.FindObjectsOfType<Component>())
 		{
-			string text = b is Text t ? t.text : b is InputField f ? f.text : string.Empty;
+			string text = c is Text t ? t.text : c is InputField f ? f.text : c is TextMesh m ? m.text : string.Empty;
 			if (text.Length > 0)
-				lines.Add(b.name + ": " + Flat(text));
+				lines.Add(c.name + ": " + Flat(text));
 		}
 		foreach (GUI.Entry e in GUI.lastFrame)
 			lines.Add("GUI " + e.kind + ": " + (e.text.Length > 0 || e.style.Length == 0 ? Flat(e.text) : "[" + e.style + "]"));

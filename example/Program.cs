@@ -2,6 +2,8 @@
 //   dotnet run --project example -- [--prefs FILE] [--platform NAME] [--seed N]
 // then one command a line on standard input (see Host.Run and the README).
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -21,11 +23,25 @@ public static class Program
 				seed = int.Parse(args[i + 1]);
 		}
 		Host.Start(prefs, platform, seed);
-		string line;
-		while ((line = Console.ReadLine()) != null)
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() =>
 		{
-			if (!Host.Run(line, Console.Out))
-				return;
+			string read;
+			while ((read = Console.ReadLine()) != null)
+				lines.Add(read);
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+		// While a network connection is up the game goes on between commands, as the peers' do.
+		while (!lines.IsCompleted)
+		{
+			string line;
+			if (Network.isServer || Network.isClient ? lines.TryTake(out line) : lines.TryTake(out line, Timeout.Infinite))
+			{
+				if (!Host.Run(line, Console.Out))
+					return;
+			}
+			else if (Network.isServer || Network.isClient)
+				Host.Frame();
 		}
 		UnityEngine.Application.Quit();
 	}

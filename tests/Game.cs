@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,19 +16,33 @@ using Object = UnityEngine.Object;
 static class Game
 {
 	public static string Prefs;
+	static Dictionary<FieldInfo, object> initial;
 
 	/// <summary>A new start: the game's statics as a fresh process has them, the same or a new prefs file.</summary>
 	public static void Start(string prefs = null, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
 	{
-		foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsLiteral && !f.IsInitOnly)
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			t.TypeInitializer?.Invoke(null, null);
-		}
+		if (initial == null)
+			initial = typeof(GameManager).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (KeyValuePair<FieldInfo, object> field in initial)
+			field.Key.SetValue(null, field.Value is IList list ? Activator.CreateInstance(list.GetType()) : field.Value);
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 		Host.Start(Prefs, platform, 1);
+	}
+
+	/// <summary>Runs frames until done, for a minute at most; false if it never was.</summary>
+	public static bool RunUntil(Func<bool> done)
+	{
+		DateTime end = DateTime.Now.AddMinutes(1);
+		while (!done())
+		{
+			if (DateTime.Now > end)
+				return false;
+			Host.Frame();
+			if (!Network.isServer && !Network.isClient)
+				Thread.Sleep(20);
+		}
+		return true;
 	}
 
 	/// <summary>Runs the commands and returns what they printed.</summary>

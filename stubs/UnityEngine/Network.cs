@@ -146,6 +146,7 @@ namespace UnityEngine
                 socket.Connect(IPAddress.Loopback, remotePort);
                 server = new Connection { socket = socket };
                 Receive(server);
+                isClient = true;
             }
             catch (SocketException)
             {
@@ -279,11 +280,11 @@ namespace UnityEngine
                     case Kind.Refuse:
                         Close(m.from);
                         server = null;
+                        isClient = false;
                         Engine.SendToAll("OnFailedToConnect", NetworkConnectionError.TooManyConnectedPlayers);
                         break;
                     case Kind.Welcome:
                         player = m.body.ReadInt32();
-                        isClient = true;
                         Engine.SendToAll("OnConnectedToServer");
                         break;
                     default:
