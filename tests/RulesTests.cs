@@ -61,6 +61,21 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void LobbyListAddsEveryJoinerAndRemovesTheFirstOfAName()
+	{
+		Game.Start();
+		MenuNavigation nav = Game.Find<MenuNavigation>("MenuNavigation");
+		nav.ShowPanel(nav.mpLobbyScreen);
+		nav.SetPlayerList("Alice (Host)\nBob");
+		nav.PlayerJoined("Bob");
+		Assert.Equal(new[] { "Alice (Host)", "Bob", "Bob" }, nav.joined_players);
+		nav.PlayerLeaved("Bob");
+		Game.Do("frames 1");
+		Assert.Equal(new[] { "Alice (Host)", "Bob" }, nav.joined_players);
+		Assert.Equal(2, nav.mpUserList.childCount);
+	}
+
+	[Fact]
 	public void GesturesRaiseOneEventATouch()
 	{
 		Game.Start();
