@@ -56,6 +56,9 @@ static class Game
 
 	public static List<string> Screen { get { return Host.Screen(); } }
 
+	/// <summary>The scene now loaded, told by its objects.</summary>
+	public static string Level { get { return GameObject.Find("GameManager") != null ? "game" : "menu"; } }
+
 	public static bool Shows(string text) { return Screen.Any(l => l.Contains(text)); }
 
 	public static T Find<T>(string name) where T : Component
@@ -72,7 +75,7 @@ static class Game
 	/// <summary>The named text of that shop entry; null while it is hidden.</summary>
 	public static Text EntryText(string label, string child)
 	{
-		return Entry(label).GetComponentsInChildren<Text>().FirstOrDefault(t => t.name == child);
+		return Entry(label).gameObject.GetComponentsInChildren<Text>().FirstOrDefault(t => t.name == child);
 	}
 
 	/// <summary>A new start, the mode picked from the play panel and the game's first frame run.</summary>

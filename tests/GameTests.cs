@@ -27,9 +27,9 @@ public class GameTests
 		// A block of two segments at the right wall keeps only the segment inside the columns.
 		spawn.SpawnBlock(1, new Vector3(7, 12, 0), 0.1f);
 		Transform parent = GameObject.Find("Blocks").transform;
-		Transform pair = parent.GetChild(parent.childCount - 1);
+		Transform pair = parent.Cast<Transform>().Last();
 		Game.Do("frames 1");
-		BlockGravity kept = pair.GetComponentsInChildren<BlockGravity>().Single();
+		BlockGravity kept = pair.gameObject.GetComponentsInChildren<BlockGravity>().Single();
 		Assert.Equal(7f, kept.transform.position.x);
 		Assert.Equal(spawn.currentheigths[14] - 1, kept.stopfalling);
 		Assert.Equal("Stone", kept.GetComponent<SpriteRenderer>().sprite.name);
@@ -191,13 +191,13 @@ public class GameTests
 		Assert.Equal(1, Settings.Coins);
 		Assert.Contains("GUI Label: YOUR SCORE: " + score + " | HIGHSCORE: " + score + " | Coins: 1", Game.Screen);
 		Game.Do("click RESTART");
-		Assert.Equal("game", Engine.loadedLevel);
+		Assert.Equal("game", Game.Level);
 		Assert.Equal(0, GameManager.Score);
 		Assert.False(GameManager.LostGame);
 		Game.Do("frames 1");
 		GameManager.LostGame = true;
 		Game.Do("frames 1", "click BACK TO MAIN MENU");
-		Assert.Equal("menu", Engine.loadedLevel);
+		Assert.Equal("menu", Game.Level);
 	}
 
 	[Fact]
@@ -221,11 +221,11 @@ public class GameTests
 		Assert.False(GameManager.Pause);
 		Assert.True(block.transform.position.y < y);
 		Game.Do("click PauseButton", "click Restart", "click Continue");
-		Assert.Equal("game", Engine.loadedLevel);
+		Assert.Equal("game", Game.Level);
 		Assert.False(GameManager.Pause);
 		Game.Do("frames 1", "click PauseButton", "click Back to main menu");
 		Assert.Contains("GUI Box: You will lose your current progress and coins!", Game.Screen);
 		Game.Do("click Continue");
-		Assert.Equal("menu", Engine.loadedLevel);
+		Assert.Equal("menu", Game.Level);
 	}
 }

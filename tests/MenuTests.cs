@@ -37,7 +37,7 @@ public class MenuTests
 		Game.Do("click Back", "click Multiplayer");
 		Assert.Contains("JoinLanIP: 127.0.0.1", Game.Screen);
 		Game.Do("click Back", "click Shop");
-		Assert.Equal(new[] { 3, 3, 3 }, new[] { "CharacterList", "BlockStyleList", "PickupList" }.Select(l => GameObject.Find(l).transform.childCount));
+		Assert.Equal(new[] { 3, 3, 3 }, new[] { "CharacterList", "BlockStyleList", "PickupList" }.Select(l => GameObject.Find(l).transform.Cast<Transform>().Count()));
 	}
 
 	[Fact]
@@ -197,7 +197,7 @@ public class MenuTests
 		Game.Start();
 		PlayerPrefs.SetInt("high_score_" + mode, 9);
 		Game.Do("click Play", command);
-		Assert.Equal("game", Engine.loadedLevel);
+		Assert.Equal("game", Game.Level);
 		Assert.Equal(mode, GameManager.CurrentGameMode);
 		WallSpawn spawn = Game.Find<WallSpawn>("BlockSpawn");
 		// The first spawn has taken one step of each already.

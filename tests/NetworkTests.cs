@@ -89,7 +89,7 @@ public class NetworkTests
 			Game.Do("click Join");
 			Assert.True(host.Until("ListItem: Bob"));
 			host.Do("click StartButton");
-			Assert.True(Game.RunUntil(() => Engine.loadedLevel == "game" && Game.All<BlockGravity>().Length > 0 && Game.Shows("Name: 13061998")));
+			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.All<BlockGravity>().Length > 0 && Game.Shows("Name: 13061998")));
 			Assert.False(Game.Find<WallSpawn>("BlockSpawn").enabledScript);
 			PlayerGhost other = PlayerGhost.allGhosts.Single(g => !g.mine);
 			Assert.False(PlayerGhost.allGhosts.Single(g => g.mine).GetComponent<SpriteRenderer>().enabled);
@@ -101,7 +101,7 @@ public class NetworkTests
 			Game.Do("click PauseButton", "key A down", "frames 5");
 			Assert.True(Game.Find<Rigidbody2D>("Player_Obj").velocity.x < 0);
 			host.Do("click PauseButton", "click Back to main menu", "click Continue");
-			Assert.True(Game.RunUntil(() => Engine.loadedLevel == "menu"));
+			Assert.True(Game.RunUntil(() => Game.Level == "menu"));
 			Assert.False(Network.isClient);
 		}
 	}
@@ -128,7 +128,7 @@ public class NetworkTests
 			spawn.network_View.RPC("SpawnBlock", RPCMode.All, 0, new Vector3(0, 0.7f, 0), 1f);
 			Assert.True(bob.Until("Back to main menu in"));
 			Assert.True(Game.Shows("Back to main menu in"));
-			Assert.True(Game.RunUntil(() => Engine.loadedLevel == "menu"));
+			Assert.True(Game.RunUntil(() => Game.Level == "menu"));
 			Assert.False(Network.isServer);
 			Assert.True(bob.Until("Multiplayer: Multiplayer"));
 		}

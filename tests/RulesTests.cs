@@ -72,7 +72,7 @@ public class RulesTests
 		nav.PlayerLeaved("Bob");
 		Game.Do("frames 1");
 		Assert.Equal(new[] { "Alice (Host)", "Bob" }, nav.joined_players);
-		Assert.Equal(2, nav.mpUserList.childCount);
+		Assert.Equal(2, nav.mpUserList.Cast<Transform>().Count());
 	}
 
 	[Fact]

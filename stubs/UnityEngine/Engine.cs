@@ -21,14 +21,8 @@ namespace UnityEngine
         internal static string pendingLevel;
         private static bool building = true;
 
-        /// <summary>The name of the scene now loaded.</summary>
-        public static string loadedLevel { get; private set; }
-
         /// <summary>How many levels were built so far.</summary>
         public static int levelsLoaded { get; private set; }
-
-        /// <summary>Exceptions that scripts threw; Unity logs them and goes on, and so does this.</summary>
-        public static int errors;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -48,11 +42,8 @@ namespace UnityEngine
             pendingDestroy.Clear();
             scenes.Clear();
             pendingLevel = null;
-            loadedLevel = null;
             levelsLoaded = 0;
             building = true;
-            errors = 0;
-            Time.Reset();
             Input.Reset();
             GUI.Reset();
             Application.Reset();
@@ -75,7 +66,6 @@ namespace UnityEngine
             scenes[name]();
             Network.SceneBuilt();
             building = false;
-            loadedLevel = name;
             levelsLoaded++;
             foreach (Component c in components.ToList())
                 if (!c.gameObject.asset && c.gameObject.activeInHierarchy)
@@ -84,7 +74,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.frameCount++;
             Each("Start", b => b.awoken && !b.started, b => b.started = true);
             Network.Poll();
             Each("FixedUpdate", b => b.started, null);
@@ -95,7 +84,6 @@ namespace UnityEngine
             Each("OnGUI", b => b.started, null);
             GUI.EndFrame();
             Network.SendState();
-            Time.time += Time.deltaTime;
             DestroyPending();
             if (pendingLevel != null)
                 LoadLevel(pendingLevel);
@@ -253,7 +241,7 @@ namespace UnityEngine
         }
 
         /// <summary>A message to every active script of the scene that has it, with its argument or, where the script takes none, without.</summary>
-        public static void SendToAll(string message, params object[] args)
+        internal static void SendToAll(string message, params object[] args)
         {
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
             {
@@ -290,7 +278,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                errors++;
+                // Unity logs what a script threw and goes on, and so does this.
                 Console.Error.WriteLine("Exception in " + m.DeclaringType.Name + "." + m.Name + ": " + e.InnerException);
                 return null;
             }
@@ -301,9 +289,5 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return 0.02f; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
-
-        internal static void Reset() { time = 0; frameCount = 0; }
     }
 }

@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name; }
-
         /// <summary>Carried out at the end of the frame, as in Unity.</summary>
         public static void Destroy(Object obj)
         {
@@ -76,8 +74,6 @@ namespace UnityEngine
         internal bool asset;
         public int layer;
         public Transform transform { get; internal set; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] componentTypes)
         {
@@ -174,7 +170,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -208,10 +203,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         /// <summary>Keeps the world position, as Unity's does by default.</summary>
         public void SetParent(Transform newParent)

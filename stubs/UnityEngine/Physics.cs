@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public Vector2 offset;
 
         /// <summary>World box: position + offset +- size / 2.</summary>
@@ -39,7 +39,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public float distance;
+        internal float distance;
     }
 
     public static class Physics2D

@@ -61,13 +61,11 @@ namespace UnityEngine
         [SerializeField]
         private float level = 1f;
 
-        public bool isPlaying { get; private set; }
-
         /// <summary>Clamped to 0..1.</summary>
         public float volume { get { return level; } set { level = Math.Clamp(value, 0f, 1f); } }
 
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip oneShot) { }
     }
 }
