@@ -135,7 +135,11 @@ namespace UnityEngine
             return NetworkConnectionError.NoError;
         }
 
-        /// <summary>Only this machine can be reached; the answer comes as OnConnectedToServer or OnFailedToConnect.</summary>
+        /// <summary>
+        /// Only this machine can be reached; the answer comes as OnConnectedToServer or
+        /// OnFailedToConnect. isClient holds from the moment the socket is open, so the host keeps the
+        /// frames going while the server answers.
+        /// </summary>
         public static NetworkConnectionError Connect(string ip, int remotePort)
         {
             try
