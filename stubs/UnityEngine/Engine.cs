@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop: prefab assets, scenes registered and loaded by name,
-// waking, the frame (Start, FixedUpdate, physics step, Update, LateUpdate, OnGUI, deferred destroys,
-// level load; network messages are handled after Start), Instantiate with Unity's copy of serialized fields, and messages to every script.
-// The host (the example, or a test) drives it; Unity has no such class.
+// waking, the frame (Start, network messages, FixedUpdate, physics step, Update, LateUpdate, OnGUI,
+// deferred destroys, level load), Instantiate with Unity's copy of serialized fields, and messages
+// to every script. The host (the example, or a test) drives it; Unity has no such class.
 using System;
 using System.Collections;
 using System.Collections.Generic;
