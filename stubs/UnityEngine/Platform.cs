@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's host side: Application, Screen, QualitySettings, PlayerPrefs
-// (kept in memory, written to a file), Camera and Input. The host sets platform, screen, prefs file,
+// (kept in memory, written to a file), Camera and Input. The host sets platform, prefs file,
 // keys, touches and tilt.
 using System;
 using System.Collections.Generic;
@@ -39,8 +39,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public static class QualitySettings
@@ -125,7 +125,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         /// <summary>Pixels, origin bottom left.</summary>
         public Vector2 position;
         public Vector2 deltaPosition;

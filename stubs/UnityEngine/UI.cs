@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>A listener set in the scene: Instantiate remaps its target like any reference.</summary>
     [Serializable]
@@ -79,14 +78,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private UnityAction<T0> listeners;
-
-        public void AddListener(UnityAction<T0> call) { listeners += call; }
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
-            listeners?.Invoke(arg0);
         }
     }
 }
