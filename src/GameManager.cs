@@ -353,6 +353,9 @@ public class GameManager : MonoBehaviour
 		LostGame = false;
 		Pause = false;
 		Score = 0;
+		PlayerGhost.allGhosts.Clear();
+		WallSpawn.returntomenu = false;
+		WallSpawn.timeuntilmenu = 10f;
 		Application.LoadLevel("menu");
 	}
 

@@ -79,15 +79,12 @@ public class WallSpawn : MonoBehaviour {
 	[RPC]
 	public void DisconnectAll() {
 		// These statics outlive the scene load, so they are reset before leaving. Otherwise the
-		// next game would start mid-countdown, or already lost.
+		// next game would start mid-countdown.
 		WallSpawn.returntomenu = false;
 		WallSpawn.timeuntilmenu = 10f;
 		
 		// This fixes the issue where everyone is disconnected when the host goes back to the menu
 		PlayerGhost.allGhosts.Clear();
-		GameManager.LostGame = false;
-		GameManager.Pause = false;
-		GameManager.Score = 0;
 		
 		Network.Disconnect();
 		Application.LoadLevel("menu");
@@ -111,9 +108,6 @@ public class WallSpawn : MonoBehaviour {
 				
 				returntomenu = false;
 				timeuntilmenu = 10f;
-				GameManager.LostGame = false;
-				GameManager.Pause = false;
-				GameManager.Score = 0;
 				Network.Disconnect();
 				
 				Application.LoadLevel("menu");

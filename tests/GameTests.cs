@@ -128,8 +128,7 @@ public class GameTests
 		Game.Do("frames 1", "key D down", "frames 10");
 		Assert.Equal(0f, Player.position.x);
 		Game.Do("key W down");
-		while (Player.position.x < 1f)
-			Game.Do("frames 1");
+		Assert.True(Game.RunUntil(() => Player.position.x >= 1f));
 		Game.Do("key D up", "key W up", "frames 40");
 		Assert.Equal(1.4f, Player.position.y, 3);
 		Assert.Equal(2, GameManager.Score);
@@ -194,9 +193,9 @@ public class GameTests
 		Assert.Equal("game", Game.Level);
 		Assert.Equal(0, GameManager.Score);
 		Assert.False(GameManager.LostGame);
-		Game.Do("frames 1");
-		GameManager.LostGame = true;
-		Game.Do("frames 1", "click BACK TO MAIN MENU");
+		Game.Crush();
+		Assert.Contains("found", Game.Do("until GAME OVER 100"));
+		Game.Do("click BACK TO MAIN MENU");
 		Assert.Equal("menu", Game.Level);
 	}
 

@@ -103,6 +103,15 @@ public class NetworkTests
 			host.Do("click PauseButton", "click Back to main menu", "click Continue");
 			Assert.True(Game.RunUntil(() => Game.Level == "menu"));
 			Assert.False(Network.isClient);
+
+			// The next networked game lists each player once.
+			host.Do("click Multiplayer", "toggle HostOnLanSwitch on", "click Host");
+			Assert.True(host.Until("(Host)"));
+			Game.Do("click Multiplayer", "click Join");
+			Assert.True(host.Until("ListItem: Bob"));
+			host.Do("click StartButton");
+			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.Shows("Name: 13061998")));
+			Assert.Equal(2, PlayerGhost.allGhosts.Count);
 		}
 	}
 
@@ -131,6 +140,11 @@ public class NetworkTests
 			Assert.True(Game.RunUntil(() => Game.Level == "menu"));
 			Assert.False(Network.isServer);
 			Assert.True(bob.Until("Multiplayer: Multiplayer"));
+			bob.Do("click Play", "choose ClassicBox 0", "frames 10");
+			Assert.True(bob.Until("GUI Box: Score: 0", 1));
+			Assert.False(bob.Until("GAME OVER", 1));
+			bob.Do("click PauseButton");
+			Assert.True(bob.Until("GUI Button: Restart", 1));
 		}
 	}
 }

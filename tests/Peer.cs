@@ -39,28 +39,21 @@ sealed class Peer : IDisposable
 		process.StandardInput.Flush();
 	}
 
-	/// <summary>Runs the peer until text is on its screen, at most that many frames, while this copy goes on; true when it showed.</summary>
-	public bool Until(string text, int frames = 1000)
+	/// <summary>Runs the peer until text is on its screen, at most that many frames, while this copy goes on; true when it showed, null when the peer did not answer.</summary>
+	public bool? Until(string text, int frames = 1000)
 	{
 		int mark;
 		lock (output)
 			mark = output.Count;
 		Do("until " + text + " " + frames);
 		Game.RunUntil(() => Answer(mark) != null);
-		return Answer(mark)?.StartsWith("found") == true;
+		return Answer(mark)?.StartsWith("found");
 	}
 
 	string Answer(int mark)
 	{
 		lock (output)
 			return output.Skip(mark).FirstOrDefault(l => l.StartsWith("found after") || l.StartsWith("not found after"));
-	}
-
-	/// <summary>What it printed so far.</summary>
-	public override string ToString()
-	{
-		lock (output)
-			return string.Join("\n", output);
 	}
 
 	public void Dispose()

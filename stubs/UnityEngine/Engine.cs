@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: prefab assets, scenes registered and loaded by name,
-// waking, the frame (Start, network messages, FixedUpdate, physics step, Update, LateUpdate, OnGUI,
+// waking, the frame (Start, FixedUpdate, physics step, Update, network messages, LateUpdate, OnGUI,
 // deferred destroys, level load), Instantiate with Unity's copy of serialized fields, and messages
 // to every script. The host (the example, or a test) drives it; Unity has no such class.
 using System;
@@ -75,10 +75,10 @@ namespace UnityEngine
         public static void Frame()
         {
             Each("Start", b => b.awoken && !b.started, b => b.started = true);
-            Network.Poll();
             Each("FixedUpdate", b => b.started, null);
             Physics2D.Step();
             Each("Update", b => b.started, null);
+            Network.Poll();
             Each("LateUpdate", b => b.started, null);
             GUI.BeginFrame();
             Each("OnGUI", b => b.started, null);

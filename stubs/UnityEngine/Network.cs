@@ -161,8 +161,10 @@ namespace UnityEngine
 
         public static NetworkConnectionError Connect(HostData host) { return Connect(host.ip[0], host.port); }
 
+        /// <summary>Closes every connection; where one or a server was up, the local scripts get OnDisconnectedFromServer.</summary>
         public static void Disconnect()
         {
+            bool connected = isServer || isClient;
             foreach (Connection c in clients.Concat(new[] { server }).Where(c => c != null))
                 Close(c);
             clients.Clear();
@@ -173,6 +175,8 @@ namespace UnityEngine
                 MasterServer.Unregister();
             isServer = isClient = false;
             inbox.Clear();
+            if (connected)
+                Engine.SendToAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
         }
 
         public static bool HavePublicAddress() { return false; }
