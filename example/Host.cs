@@ -72,9 +72,13 @@ public static class Host
 		return text.Replace("\n", " | ");
 	}
 
-	static T Control<T>(string name) where T : Component
+	/// <summary>The named control on screen; when there is none, says so as a click on a missing button does.</summary>
+	static T Control<T>(string name, TextWriter output) where T : Component
 	{
-		return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+		T control = Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+		if (control == null)
+			output.WriteLine("no " + typeof(T).Name.ToLowerInvariant() + ": " + name);
+		return control;
 	}
 
 	/// <summary>Carries out one command line; false once the game has quit.</summary>
@@ -125,22 +129,32 @@ public static class Host
 				Click(rest, output);
 				break;
 			case "choose":
-				Control<Dropdown>(words[1]).value = int.Parse(words[2]);
-				Frame();
+				if (Control<Dropdown>(words[1], output) is Dropdown dropdown)
+				{
+					dropdown.value = int.Parse(words[2]);
+					Frame();
+				}
 				break;
 			case "slide":
-				Control<Slider>(words[1]).value = Number(words[2]);
-				Frame();
+				if (Control<Slider>(words[1], output) is Slider slider)
+				{
+					slider.value = Number(words[2]);
+					Frame();
+				}
 				break;
 			case "type":
-				InputField field = Control<InputField>(words[1]);
-				field.text = string.Join(" ", words.Skip(2));
-				field.onEndEdit.Invoke(field.text);
-				Frame();
+				if (Control<InputField>(words[1], output) is InputField field)
+				{
+					field.text = string.Join(" ", words.Skip(2));
+					Frame();
+				}
 				break;
 			case "toggle":
-				Control<Toggle>(words[1]).isOn = words[2] == "on";
-				Frame();
+				if (Control<Toggle>(words[1], output) is Toggle toggle)
+				{
+					toggle.isOn = words[2] == "on";
+					Frame();
+				}
 				break;
 			case "show":
 				foreach (string l in Screen())

@@ -20,7 +20,7 @@ namespace UnityEngine
 
     public enum RPCMode { Server, Others, All }
 
-    public enum NetworkConnectionError { NoError, CreateSocketOrThreadFailure, AlreadyConnectedToServer, TooManyConnectedPlayers, ConnectionFailed }
+    public enum NetworkConnectionError { NoError, CreateSocketOrThreadFailure, TooManyConnectedPlayers, ConnectionFailed }
 
     public enum NetworkDisconnection { LostConnection, Disconnected }
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's host side: Application, Screen, QualitySettings, PlayerPrefs
 // (kept in memory, written to a file), Camera and Input. The host sets platform, prefs file,
 // keys, touches and tilt.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -71,7 +70,6 @@ namespace UnityEngine
         /// <summary>The file the host names; what it holds is read at once.</summary>
         public static string file
         {
-            get { return path; }
             set
             {
                 path = value;
@@ -81,10 +79,8 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return store.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return store.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-        public static string GetString(string key) { return GetString(key, string.Empty); }
-        public static string GetString(string key, string defaultValue) { return store.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+        public static string GetString(string key) { return store.strings.TryGetValue(key, out string v) ? v : string.Empty; }
 
         public static void SetInt(string key, int value) { Remove(key); store.ints[key] = value; }
         public static void SetFloat(string key, float value) { Remove(key); store.floats[key] = value; }
@@ -121,7 +117,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved, Stationary }
 
     public struct Touch
     {

@@ -124,7 +124,6 @@ namespace UnityEngine.UI
         {
             public string text;
 
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
@@ -183,11 +182,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         [SerializeField]
         private string content = string.Empty;
 
