@@ -89,7 +89,7 @@ public class NetworkTests
 			Game.Do("click Join");
 			Assert.True(host.Until("ListItem: Bob"));
 			host.Do("click StartButton");
-			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.All<BlockGravity>().Length > 0 && Game.Shows("Name: 13061998")));
+			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.All<BlockGravity>().Length > 0 && Game.Shows("Name: 13061998") && Game.All<PlayerGhost>().Length == 2));
 			Assert.False(Game.Find<WallSpawn>("BlockSpawn").enabledScript);
 			PlayerGhost other = PlayerGhost.allGhosts.Single(g => !g.mine);
 			Assert.False(PlayerGhost.allGhosts.Single(g => g.mine).GetComponent<SpriteRenderer>().enabled);
@@ -110,7 +110,7 @@ public class NetworkTests
 			Game.Do("click Multiplayer", "click Join");
 			Assert.True(host.Until("ListItem: Bob"));
 			host.Do("click StartButton");
-			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.Shows("Name: 13061998")));
+			Assert.True(Game.RunUntil(() => Game.Level == "game" && Game.All<PlayerGhost>().Length == 2));
 			Assert.Equal(2, PlayerGhost.allGhosts.Count);
 		}
 	}
@@ -128,8 +128,7 @@ public class NetworkTests
 			Assert.True(bob.Until("Name: Alice"));
 			WallSpawn spawn = Game.Find<WallSpawn>("BlockSpawn");
 			Game.Crush();
-			Assert.True(Game.RunUntil(() => Game.Shows("Your Score: 0")));
-			Assert.True(Game.Shows("Alice: 0") && Game.Shows("Bob: 0"));
+			Assert.True(Game.RunUntil(() => Game.Shows("Your Score: 0") && Game.Shows("Alice: 0") && Game.Shows("Bob: 0")));
 			Assert.False(spawn.CheckIfAllAreDead());
 			Game.Do("click >");
 			Assert.Equal(PlayerGhost.allGhosts.Single(g => !g.mine).gameObject, Game.Find<Follow>("Main Camera").follow_obj);
