@@ -72,13 +72,17 @@ public static class Host
 		return text.Replace("\n", " | ");
 	}
 
-	/// <summary>The named control on screen; when there is none, says so as a click on a missing button does.</summary>
-	static T Control<T>(string name, TextWriter output) where T : Component
+	/// <summary>Sets the named control on screen and runs a frame; when there is none, says so as a click on a missing button does.</summary>
+	static void Set<T>(string name, TextWriter output, Action<T> set) where T : Component
 	{
 		T control = Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
 		if (control == null)
+		{
 			output.WriteLine("no " + typeof(T).Name.ToLowerInvariant() + ": " + name);
-		return control;
+			return;
+		}
+		set(control);
+		Frame();
 	}
 
 	/// <summary>Carries out one command line; false once the game has quit.</summary>
@@ -129,32 +133,16 @@ public static class Host
 				Click(rest, output);
 				break;
 			case "choose":
-				if (Control<Dropdown>(words[1], output) is Dropdown dropdown)
-				{
-					dropdown.value = int.Parse(words[2]);
-					Frame();
-				}
+				Set<Dropdown>(words[1], output, dropdown => dropdown.value = int.Parse(words[2]));
 				break;
 			case "slide":
-				if (Control<Slider>(words[1], output) is Slider slider)
-				{
-					slider.value = Number(words[2]);
-					Frame();
-				}
+				Set<Slider>(words[1], output, slider => slider.value = Number(words[2]));
 				break;
 			case "type":
-				if (Control<InputField>(words[1], output) is InputField field)
-				{
-					field.text = string.Join(" ", words.Skip(2));
-					Frame();
-				}
+				Set<InputField>(words[1], output, field => field.text = string.Join(" ", words.Skip(2)));
 				break;
 			case "toggle":
-				if (Control<Toggle>(words[1], output) is Toggle toggle)
-				{
-					toggle.isOn = words[2] == "on";
-					Frame();
-				}
+				Set<Toggle>(words[1], output, toggle => toggle.isOn = words[2] == "on");
 				break;
 			case "show":
 				foreach (string l in Screen())
