@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns the first touch into swipe events: vertical drags give Up or Down, and a finger held still
-/// gives Right or Left depending on the screen half.
+/// gives Right or Left depending on the screen half when it lifts without having been dragged.
 /// </summary>
 public class GestureRecognizer : MonoBehaviour
 {
@@ -21,6 +21,18 @@ public class GestureRecognizer : MonoBehaviour
 		// Only lifting every finger re-arms detection, so one touch raises at most one event.
 		if (Input.touchCount == 0)
 		{
+			if (swiping && eventSent == false && Swipe != null)
+			{
+				if (lastPosition.x > Screen.width/2)
+				{
+					Swipe.Invoke(SwipeDirection.Right);
+				}
+				else
+				{
+					Swipe.Invoke(SwipeDirection.Left);
+				}
+			}
+			swiping = false;
 			eventSent = false;
 			return;
 		}
@@ -55,20 +67,10 @@ public class GestureRecognizer : MonoBehaviour
 		}
 		else if (Input.touches[0].phase == TouchPhase.Stationary)
 		{
-			if (eventSent == false && Swipe != null)
-			{
-				if (Input.touches[0].position.x > Screen.width/2)
-				{
-					Swipe.Invoke(SwipeDirection.Right);
-				}
-				else
-				{
-					Swipe.Invoke(SwipeDirection.Left);
-				}
-			}
-			// Set even with no subscriber, so subscribing later in the same touch has no effect
-			// until the finger lifts.
-			eventSent = true;
+			// Held still: Right or Left waits for the lift, so a drag that follows a pause still
+			// gives Up or Down.
+			swiping = true;
+			lastPosition = Input.touches[0].position;
 		}
 	}
 }

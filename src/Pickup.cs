@@ -135,8 +135,10 @@ public class Pickup : UnityEngine.MonoBehaviour
                     break;
             }
             // Destroy is deferred to the end of the frame, so the ground check below still runs
-            // once.
+            // once, and the script is disabled so that a second physics step in the same frame
+            // does not collect it again.
             Destroy(this.gameObject);
+            this.enabled = false;
         }
 
         //If on the ground, decrease timetolife

@@ -70,6 +70,7 @@ public class Settings : MonoBehaviour {
 	public static void Save () {
 		PlayerPrefs.SetInt ("ControlMode", ControlMode);
 		PlayerPrefs.SetInt ("Current_Coins", Coins);
+		PlayerPrefs.SetInt ("DeathCounter", DeathCounter);
 		PlayerPrefs.SetFloat ("GS_Sensivity", GS_Sensivity);
 		
 		PlayerPrefs.SetInt ("MusicSound",MusicSound);

@@ -20,7 +20,7 @@ public class WallSpawn : MonoBehaviour {
 	/// Starts high so the first Update spawns a block straight away.
 	/// </summary>
 	private float pasttime = 100f;
-	private int lastoffset = 0;
+	private int lastoffset = 1;
 	public int GameSceenWidth = 15;
 	public int[] currentheigths;
 	// Bit of a hack to get a reference to the instantiated (by the server) character backt to the server
@@ -177,8 +177,8 @@ public class WallSpawn : MonoBehaviour {
 				lastoffset += Mathf.RoundToInt((Random.Range(1f, GameSceenWidth * 10 + 1f) - 1f) / 10f);
 			
 				// Each step is 0 to GameSceenWidth, so after this wrap lastoffset stays within
-				// 0..GameSceenWidth. With width 15, an offset of 12 plus a step of 9 gives 21,
-				// which wraps to 6.
+				// 1..GameSceenWidth, the columns. With width 15, an offset of 12 plus a step of 9
+				// gives 21, which wraps to 6.
 				while (lastoffset > GameSceenWidth)
 					lastoffset -= GameSceenWidth;
 			
@@ -259,7 +259,7 @@ public class WallSpawn : MonoBehaviour {
 					return lowpointslist[0];
 				}
 				else {
-					return lowpointslist[Mathf.RoundToInt(Random.Range(0, lowpointslist.Count - 1) + 0.5f)];
+					return lowpointslist[Random.Range(0, lowpointslist.Count)];
 				}
 			}
 		}

@@ -10,6 +10,12 @@ public class GameTests
 	[Fact]
 	public void BlocksFallIntoColumnsAndStopOnTheirStacks()
 	{
+		// With this seed the offset walk's first step is 0: the first block still falls in column 0.
+		Game.Start();
+		Random.InitState(28);
+		Game.Do("click Play", "choose ClassicBox 1", "frames 1");
+		Assert.Equal(-7f, Game.All<BlockGravity>().Single().transform.position.x);
+
 		WallSpawn spawn = Game.StartGame("choose ClassicBox 1");
 		Game.Do("frames 600");
 		BlockGravity[] blocks = Game.All<BlockGravity>();
@@ -108,12 +114,14 @@ public class GameTests
 
 		Game.Start();
 		Game.Do("click Settings", "choose ControlBox 3", "click Back", "click Play", "choose ClassicBox 0", "frames 1");
-		Game.Do("touch 1500 500", "frames 40", "release");
+		Game.Do("touch 1500 500", "frames 40", "release", "frames 40");
 		Assert.Equal(1, Game.Find<PlayerController>("Player_Obj").current_x_pos);
 		Assert.InRange(Player.position.x, 1f, 2f);
 		Assert.Equal(0f, Body.velocity.x);
-		Game.Do("frames 1", "swipe up", "frames 5");
+		// A finger held still for a frame and then dragged up jumps and keeps its column.
+		Game.Do("touch 1500 500", "frames 1", "swipe up", "frames 5");
 		Assert.True(Body.velocity.y > 5f);
+		Assert.Equal(1, Game.Find<PlayerController>("Player_Obj").current_x_pos);
 		Game.Do("swipe down");
 		Assert.Equal(-15f, Body.velocity.y);
 	}
@@ -188,6 +196,7 @@ public class GameTests
 		Assert.True(score > 1);
 		Assert.Equal(score, PlayerPrefs.GetInt("high_score_ClassicEasy"));
 		Assert.Equal(1, Settings.Coins);
+		Assert.Equal(1, Settings.DeathCounter);
 		Assert.Contains("GUI Label: YOUR SCORE: " + score + " | HIGHSCORE: " + score + " | Coins: 1", Game.Screen);
 		Game.Do("click RESTART");
 		Assert.Equal("game", Game.Level);
@@ -197,6 +206,8 @@ public class GameTests
 		Assert.Contains("found", Game.Do("until GAME OVER 100"));
 		Game.Do("click BACK TO MAIN MENU");
 		Assert.Equal("menu", Game.Level);
+		Game.Start(Game.Prefs);
+		Assert.Equal(2, Settings.DeathCounter);
 	}
 
 	[Fact]

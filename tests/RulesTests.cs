@@ -57,7 +57,7 @@ public class RulesTests
 		spawn.currentheigths[9] = 2;
 		Assert.Equal(9, spawn.isLowestPoint());
 		spawn.currentheigths[11] = 1;
-		Assert.Contains(spawn.isLowestPoint(), new[] { 9, 11 });
+		Assert.Equal(new[] { 9, 11 }, Enumerable.Range(0, 20).Select(i => spawn.isLowestPoint()).Distinct().OrderBy(i => i));
 	}
 
 	[Fact]
@@ -84,7 +84,7 @@ public class RulesTests
 		Input.SetTouches(new Touch { position = new Vector2(1500, 500), deltaPosition = new Vector2(100, 10), phase = TouchPhase.Moved });
 		Game.Do("frames 1", "touch 1500 500", "frames 1");
 		Assert.Equal(0, player.current_x_pos);
-		Game.Do("release", "frames 1", "touch 100 500", "frames 1", "touch 1500 500", "frames 1", "release", "frames 1");
+		Game.Do("release", "frames 1", "touch 100 500", "frames 3", "release", "frames 1");
 		Assert.Equal(-1, player.current_x_pos);
 		for (int i = 0; i < 12; i++)
 			Game.Do("touch 100 500", "frames 1", "release", "frames 1");
