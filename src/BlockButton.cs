@@ -112,7 +112,7 @@ public class BlockButton : MonoBehaviour
 			}
 			break;
 		case UnlockStatus.UNLOCKED:
-			BlockButton[] blockbuttons = (BlockButton[])Object.FindObjectsOfType<BlockButton>();
+			BlockButton[] blockbuttons = Object.FindObjectsOfType<BlockButton>();
 			// Only one style is selected at a time: any button still marked Selected is reset
 			// before this one takes over.
 			foreach (BlockButton b in blockbuttons)

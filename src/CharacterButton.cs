@@ -112,7 +112,7 @@ public class CharacterButton : MonoBehaviour
 			}
 			break;
 		case UnlockStatus.UNLOCKED:
-			CharacterButton[] characterbuttons = (CharacterButton[])Object.FindObjectsOfType<CharacterButton>();
+			CharacterButton[] characterbuttons = Object.FindObjectsOfType<CharacterButton>();
 			// Only one character is selected at a time: any button still marked Selected is reset
 			// before this one takes over.
 			foreach (CharacterButton b in characterbuttons)

@@ -555,14 +555,14 @@ public class MenuNavigation : MonoBehaviour {
         if (MultiplayerData.Length == 0)
         {
             // The "no lobbies" entry uses the user-list prefab, so it has no join button.
-            GameObject listitem = GameObject.Instantiate(userListItem, serverList) as GameObject;
+            GameObject listitem = GameObject.Instantiate(userListItem, serverList);
             listitem.GetComponentInChildren<Text>().text = "--- No lobbys found ---";
         }
 
         // List all the specified game servers, and allow direct connect by mouse clicks
         foreach (HostData hd in MultiplayerData)
         {
-            GameObject listitem = GameObject.Instantiate(serverListItem, serverList) as GameObject;
+            GameObject listitem = GameObject.Instantiate(serverListItem, serverList);
             listitem.GetComponentInChildren<Text>().text = hd.gameName + " (" + hd.connectedPlayers + " / " + hd.playerLimit + ")";
             // The lambda captures hd; each loop pass gets its own variable, so each button joins
             // its own host.
@@ -654,7 +654,7 @@ public class MenuNavigation : MonoBehaviour {
 
         foreach(string s in joined_players)
         {
-               GameObject listitem = GameObject.Instantiate(userListItem, mpUserList) as GameObject;
+               GameObject listitem = GameObject.Instantiate(userListItem, mpUserList);
                listitem.GetComponentInChildren<Text>().text = s;
         }
 

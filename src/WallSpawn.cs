@@ -271,7 +271,7 @@ public class WallSpawn : MonoBehaviour {
 	/// The server tells clients which pickup it built, so every peer shows the same kind.
 	/// </summary>
 	public void SpawnPickup(Vector3 spawn, float gravity) {
-		GameObject instance = Instantiate(this.Pickup, spawn, Quaternion.identity) as GameObject;
+		GameObject instance = Instantiate(this.Pickup, spawn, Quaternion.identity);
 		instance.SetActive(true);
 		instance.transform.parent = parentobj_pickup;
 		Pickup pick = instance.GetComponent<Pickup>();
@@ -282,7 +282,7 @@ public class WallSpawn : MonoBehaviour {
 	
 	[RPC]
 	public void RPCSpawnPickup(int pickup_id, Vector3 spawn, float gravity) {
-		GameObject instance = Instantiate(this.Pickup, spawn, Quaternion.identity) as GameObject;
+		GameObject instance = Instantiate(this.Pickup, spawn, Quaternion.identity);
 		instance.SetActive(true);
 		instance.transform.parent = parentobj_pickup;
 		Pickup pick = instance.GetComponent<Pickup>();
@@ -292,7 +292,7 @@ public class WallSpawn : MonoBehaviour {
 	
 	[RPC]
 	public BlockGravity SpawnBlock(int brickid, Vector3 postion, float gravity) {
-		GameObject instance = Instantiate(BlockTypes[brickid].brickobj, postion, Quaternion.identity) as GameObject;
+		GameObject instance = Instantiate(BlockTypes[brickid].brickobj, postion, Quaternion.identity);
 		instance.transform.parent = parentobj_block;
 		// Try to get a brickgravity add to the parent
 		BlockGravity blockgravity = instance.GetComponent<BlockGravity>();
