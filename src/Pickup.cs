@@ -59,11 +59,11 @@ public class Pickup : UnityEngine.MonoBehaviour
         {
             // Integer Random.Range excludes its maximum, so this yields 0, 1 or 2, and only 1
             // selects a power-up (one chance in three).
-            if (Mathf.RoundToInt(UnityEngine.Random.Range(0, 3)) == 1)//0->2 33%
+            if (UnityEngine.Random.Range(0, 3) == 1)//0->2 33%
             {
                 // This yields 1 to Length-1, so the coin at index 0 is never picked here. Pickups
                 // must hold at least two entries.
-                pickup_id = Mathf.RoundToInt(UnityEngine.Random.Range(1, Pickups.Length));
+                pickup_id = UnityEngine.Random.Range(1, Pickups.Length);
                 GetComponent<SpriteRenderer>().sprite = Pickups[pickup_id].PickupSprite;
                 print("Pickup - Arcade");
             }

@@ -155,7 +155,7 @@ public class WallSpawn : MonoBehaviour {
 					Vector3 instance = spawnpoint.position + new Vector3(i + 0.5f, 0f, 0f);
 					if(i == randomgap) {
 						// 20% chance To spawn a pickup
-						if(Mathf.RoundToInt(Random.Range(0, 5)) == 2) 
+						if(Random.Range(0, 5) == 2) 
 							SpawnPickup(instance, this.currentGravity * 0.02f);
 					}
 					else {
@@ -185,7 +185,7 @@ public class WallSpawn : MonoBehaviour {
 				Vector3 instant = spawnpoint.position;
 				instant.x += lastoffset - 0.5f;
 				// 10% chance to spawn a pickup
-				if(Mathf.RoundToInt(Random.Range(0, 10)) == 2) 
+				if(Random.Range(0, 10) == 2) 
 					SpawnPickup(instant, this.currentGravity * 0.02f);
 				else {
 					// Make the highest cube go down more often than others
