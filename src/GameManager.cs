@@ -89,13 +89,13 @@ public class GameManager : MonoBehaviour
 			// Places the high score line relative to the current height: with Highscore 20, Score
 			// 12 and highesty 15 it is drawn at world y 22.5.
 			Vector3 HWorldPosition = new Vector3(-7.5f, Highscore - Score + highesty - 0.5f, 0);
-			Vector3 i = new Vector3(7.5f, 0f, 0f);
-			i = Camera.main.WorldToScreenPoint(i);
+			Vector3 rightEdge = new Vector3(7.5f, 0f, 0f);
+			rightEdge = Camera.main.WorldToScreenPoint(rightEdge);
 			nWorldPosition = Camera.main.WorldToScreenPoint(nWorldPosition);
 			HWorldPosition = Camera.main.WorldToScreenPoint(HWorldPosition);
 			// Width in pixels between world x -7.5 and 7.5, so the line spans the playfield at any
 			// resolution.
-			float length = i.x - nWorldPosition.x;
+			float length = rightEdge.x - nWorldPosition.x;
 	
 			// WorldToScreenPoint counts y from the bottom and GUI counts from the top, so y is
 			// flipped.

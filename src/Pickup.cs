@@ -98,10 +98,9 @@ public class Pickup : UnityEngine.MonoBehaviour
         {
             // The level is read at collection time, so an upgrade affects the next boost picked
             // up.
-            Define.SpriteEffect SpriteEffect = Pickups[pickup_id].spriteEffect;
             int pickuplevel = Pickups[pickup_id].pickup_level;
             effectSource.PlayOneShot(Pickups[pickup_id].pickupSound);
-            switch (SpriteEffect)
+            switch (Pickups[pickup_id].spriteEffect)
             {
                 case Define.SpriteEffect.None:
                     break;
